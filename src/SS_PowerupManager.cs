@@ -11,7 +11,8 @@ public enum POWERUP_TYPES{
 	eMAGNET,
 	eSECOND_LIFE,
 	eMACHETE,
-	eUZI_AMMO
+	eUZI_AMMO,
+	eNONE
 }
 
 /// <summary>

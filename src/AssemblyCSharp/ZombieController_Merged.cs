@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 
 // Player level class
 namespace AssemblyCSharp
@@ -70,6 +71,68 @@ namespace AssetBundles
 		public override bool IsDone()
 		{
 			return true;
+		}
+
+		public override T GetAsset<T>()
+		{
+			return m_SimulatedObject as T;
+		}
+	}
+
+	public class AssetBundleLoadAssetOperationFull : AssetBundleLoadAssetOperation
+	{
+		protected string				m_AssetBundleName;
+		protected string				m_AssetName;
+		protected System.Type			m_Type;
+		protected AssetBundleRequest	m_Request = null;
+
+		public AssetBundleLoadAssetOperationFull (string bundleName, string assetName, System.Type type)
+		{
+			m_AssetBundleName = bundleName;
+			m_AssetName = assetName;
+			m_Type = type;
+		}
+
+		/// <summary>
+		/// Starts loading the asset once its bundle is loaded; true while it must be polled again.
+		/// </summary>
+		public override bool Update()
+		{
+			if (m_Request != null)
+				return false;
+
+			LoadedAssetBundle bundle = AssetBundleManager.GetLoadedAssetBundle(m_AssetBundleName);
+			if (bundle != null)
+			{
+				m_Request = bundle.m_AssetBundle.LoadAssetAsync(m_AssetName, m_Type);
+				return false;
+			}
+
+			return true;
+		}
+
+		public override bool IsDone()
+		{
+			return m_Request != null && m_Request.isDone;
+		}
+
+		public override T GetAsset<T>()
+		{
+			return m_Request != null && m_Request.isDone ? m_Request.asset as T : null;
+		}
+	}
+
+	public class AssetBundleManager
+	{
+		public static AssetBundleManifest AssetBundleManifestObject;
+
+		public static Dictionary<string, LoadedAssetBundle> m_LoadedAssetBundles = new Dictionary<string, LoadedAssetBundle>();
+
+		public static LoadedAssetBundle GetLoadedAssetBundle(string assetBundleName)
+		{
+			LoadedAssetBundle bundle = null;
+			m_LoadedAssetBundles.TryGetValue(assetBundleName, out bundle);
+			return bundle;
 		}
 	}
 
