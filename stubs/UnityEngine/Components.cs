@@ -170,8 +170,8 @@ namespace UnityEngine
 	{
 		public bool isTrigger;
 
-		internal virtual Vector3 Min { get { return transform.position; } }
-		internal virtual Vector3 Max { get { return transform.position; } }
+		public virtual Vector3 Min { get { return transform.position; } }
+		public virtual Vector3 Max { get { return transform.position; } }
 
 		internal Rigidbody AttachedBody
 		{
@@ -196,8 +196,8 @@ namespace UnityEngine
 
 		Vector3 Half { get { Vector3 s = Vector3.Scale(size, transform.lossyScale); return new Vector3(System.Math.Abs(s.x), System.Math.Abs(s.y), System.Math.Abs(s.z)) * 0.5f; } }
 		Vector3 Centre { get { return transform.position + Vector3.Scale(center, transform.lossyScale); } }
-		internal override Vector3 Min { get { return Centre - Half; } }
-		internal override Vector3 Max { get { return Centre + Half; } }
+		public override Vector3 Min { get { return Centre - Half; } }
+		public override Vector3 Max { get { return Centre + Half; } }
 	}
 
 	public class Collision

@@ -35,7 +35,7 @@ namespace UnityEngine
 
 		static bool InScene(GameObject go) { return !go.m_bDestroyed && !Root(go).m_bAsset; }
 
-		internal static List<GameObject> FindAll(System.Predicate<GameObject> p_pMatch)
+		public static List<GameObject> FindAll(System.Predicate<GameObject> p_pMatch)
 		{
 			return s_lAll.FindAll(go => InScene(go) && go.activeInHierarchy && p_pMatch(go));
 		}
