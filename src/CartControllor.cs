@@ -2130,9 +2130,19 @@ public class CartControllor : MonoBehaviour
 		else if (other.tag == "Bridge" && m_eCurrentTriggerState == TriggerStates.BRIDGE)
 		{
 			// check to see if we ducked before bridge
-			m_eCurrentCartState = CartStates.NORMAL;
-			m_pPlayerCharacter.GetComponent<Animation>().Play("get_up");
-			m_eCurrentAnimState = CharacterAnimStates.IDLE;
+			if (m_eCurrentPowerup == POWERUP_TYPES.eUZI_AMMO)
+			{
+				m_eCurrentAnimState = CharacterAnimStates.SHOOTING;
+				m_pPlayerCharacter.GetComponent<PlayerController> ().FireUzi (true);
+				m_pPlayerCharacter.GetComponent<Animation>().Play("fire_gun");
+				m_eCurrentCartState = CartStates.SHOOTING;
+			}
+			else
+			{
+				m_eCurrentCartState = CartStates.NORMAL;
+				m_pPlayerCharacter.GetComponent<Animation>().Play("get_up");
+				m_eCurrentAnimState = CharacterAnimStates.IDLE;
+			}
 			
 			if (m_ePassedState == PASSED_STATE.NOT_PASSED)
 			{
@@ -2285,7 +2295,7 @@ public class CartControllor : MonoBehaviour
 			transform.Rotate(Vector3.forward, -45.0f);
 			Invoke("InvokeRunCompleteScreen", 1.0f);
 		}
-        else if (p_strCrashReason == "Rock" || p_strCrashReason == "Saw" || p_strCrashReason == "Bridge")
+        else if (p_strCrashReason == "Rocks" || p_strCrashReason == "Saw" || p_strCrashReason == "Bridge")
         {
             m_pPlayerCharacter.GetComponent<Animation>().Play("crash");
 			Invoke("InvokeRunCompleteScreen", 0.5f);
@@ -2652,8 +2662,8 @@ public class CartControllor : MonoBehaviour
 
 	public void UseSecondLife()
 	{
-		// The gem count drops by one here, not by the cost checked in OnGUI.
-		m_UIObject.m_iNumSecondLifes--;
+		// The gems taken are the cost checked in OnGUI, before UseSecondLife doubles it.
+		m_UIObject.m_iNumSecondLifes -= ChallengeManager.GetReviveGemCost();
 		ChallengeManager.UseSecondLife();
 		Revive();
 	}

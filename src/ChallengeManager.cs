@@ -217,9 +217,7 @@ public class ChallengeManager
 		{
 			m_fLongestDistanceTravelled = m_fNumMetersTravelledThisGame ;
 
-			// Every leaderboard is reported the lifetime zombie kill count, not the stat named by
-			// its id.
-			SS_PluginManager.Instance().ReportHighScore( m_iTotalZombiesKilled, "YOUR_DISTANCE_LEADERBOARD_ID" ) ;
+			SS_PluginManager.Instance().ReportHighScore( (int)m_fLongestDistanceTravelled, "YOUR_DISTANCE_LEADERBOARD_ID" ) ;
 			SS_PluginManager.Instance().RetrieveGameCenterScoreData( true ) ;
 		}
 
@@ -241,21 +239,21 @@ public class ChallengeManager
 
 			m_iPlayerHighScore = m_iPlayerRunScore ;
 
-			SS_PluginManager.Instance().ReportHighScore( m_iTotalZombiesKilled, "YOUR_SCORE_LEADERBOARD_ID" ) ;
+			SS_PluginManager.Instance().ReportHighScore( m_iPlayerHighScore, "YOUR_SCORE_LEADERBOARD_ID" ) ;
 		}
 
 		// Run finished without using any revives
 		if( m_iRevivesUsedThisRun == 0 )
 		{
-			SS_PluginManager.Instance().ReportHighScore( m_iTotalZombiesKilled, "YOUR_NO_DEATH_LEADERBOARD_ID" ) ;
+			SS_PluginManager.Instance().ReportHighScore( m_iPlayerRunScore, "YOUR_NO_DEATH_LEADERBOARD_ID" ) ;
 		}
 
-		SS_PluginManager.Instance().ReportHighScore( m_iTotalZombiesKilled, "YOUR_COIN_LEADERBOARD_ID" ) ;
+		SS_PluginManager.Instance().ReportHighScore( m_iNumCoinsThisGame, "YOUR_COIN_LEADERBOARD_ID" ) ;
 
 		if( p_iWave > m_iHighestZombieWavePassed )
 		{
 			m_iHighestZombieWavePassed = p_iWave ;
-			SS_PluginManager.Instance().ReportHighScore( m_iTotalZombiesKilled, "YOUR_ZOMBIE_WAVE_LEADERBOARD_ID" ) ;
+			SS_PluginManager.Instance().ReportHighScore( m_iHighestZombieWavePassed, "YOUR_ZOMBIE_WAVE_LEADERBOARD_ID" ) ;
 		}
 
 		// Saving comes last, so all the records set above persist.
@@ -384,8 +382,7 @@ public class ChallengeManager
 		m_iReviveGemCost = 1 ;
 		m_bHighScoreAchieved = false ;
 
-		// m_iZombiePointsThisRun is not reset here, so zombie points carry into the next run's
-		// score.
+		m_iZombiePointsThisRun = 0 ;
 		m_iTotalZombiesKilledThisRun = 0 ;
 	}
 

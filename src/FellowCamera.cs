@@ -40,10 +40,9 @@ public class FellowCamera : MonoBehaviour
     {
         if (target != null && m_bTracking)
         {
-            // Only z uses the offset; x follows the target exactly and y keeps the camera's own
-            // height, so offSet.y has no effect on position.
+            // x follows the target exactly; y and z keep the offset from it.
             gameObject.transform.position = new Vector3(target.transform.position.x,
-                gameObject.transform.position.y,
+                target.transform.position.y + offSet.y,
                 target.transform.position.z + offSet.z);
 
             // Move up maximum

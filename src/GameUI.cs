@@ -1906,7 +1906,7 @@ public class GameUI : MonoBehaviour
 			
 			if(GUI.Button(new Rect(vFemaleBuyBtnPos.x,vFemaleBuyBtnPos.y,vFemaleBuyBtnSize.x,vFemaleBuyBtnSize.y),"",m_sBuyBtn))
 			{
-				if(m_iCurrentCoinCount > m_iFemaleCharacterCost)
+				if(m_iCurrentCoinCount >= m_iFemaleCharacterCost)
 				{
 					PlayerPrefs.SetInt("female_character_purchased",1);
 					pCart.ActivateCharacter(GameObject_Names.FEMALE_CHARACTER);

@@ -584,7 +584,7 @@ public class ZombieController : MonoBehaviour
 	// Used to check if this zombie is alive or not
 	public bool IsAlive()
 	{
-		// An arm hit alone still counts as alive.
-		return !m_bShot && !m_bCollided;
+		// Any hit, by the cart, an arm or a shot, counts as not alive.
+		return !m_bShot && !m_bCollided && !m_bCollidedWithArm;
 	}
 }
