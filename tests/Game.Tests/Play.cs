@@ -52,6 +52,19 @@ static class Play
 		return (T)t.GetField(p_sName, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static).GetValue(p_pObj is System.Type ? null : p_pObj);
 	}
 
+	public static Transform CartBase { get { return GameObject.Find("cart_base").transform; } }
+
+	/// <summary>Places a copy of one of the cart's prefabs p_fAhead units ahead of the cart, p_fSide to its side.</summary>
+	public static GameObject Spawn(GameObject p_pPrefab, float p_fAhead, float p_fSide, float p_fHeight)
+	{
+		Vector3 p = CartBase.position;
+		return Object.Instantiate(p_pPrefab, new Vector3(p.x + p_fSide, p_fHeight, p.z + p_fAhead), Quaternion.identity);
+	}
+
+	public static bool Crashed { get { return Field<bool>(Cart, "m_bTrackEndpointReached"); } }
+
+	public static GuiRecord Label(string p_sText) { return Host.Gui.Find(g => g.Kind == "label" && g.Text.Contains(p_sText)); }
+
 	public static GuiRecord Button(string p_sStyle) { return Host.Gui.Find(g => g.Kind == "button" && g.Style == p_sStyle); }
 
 	/// <summary>Taps the centre of the button drawn with this style.</summary>
