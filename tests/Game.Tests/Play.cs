@@ -67,11 +67,12 @@ static class Play
 
 	public static GuiRecord Button(string p_sStyle) { return Host.Gui.Find(g => g.Kind == "button" && g.Style == p_sStyle); }
 
-	/// <summary>Taps the centre of the button drawn with this style.</summary>
+	/// <summary>Taps the centre of the button drawn with this style (or text), then runs a frame to draw what follows.</summary>
 	public static void Tap(this Session s, string p_sStyle)
 	{
-		GuiRecord b = Button(p_sStyle);
+		GuiRecord b = Host.Gui.Find(g => g.Kind == "button" && (g.Style == p_sStyle || g.Text == p_sStyle));
 		Assert.True(b != null, "no button " + p_sStyle);
 		s.Click(b.Rect.x + b.Rect.width / 2, b.Rect.y + b.Rect.height / 2);
+		s.Frames(1);
 	}
 }
