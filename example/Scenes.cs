@@ -284,7 +284,7 @@ public static class Scenes
 		Obj("left_pivot", cart, -20, 0, 0, "left_pivot");
 		Obj("right_pivot", cart, 20, 0, 0, "right_pivot");
 		Mesh("shield", cart).tag = "shield";
-		GameObject garbage = Obj("garbage_collector", cartBase, 0, 0, -700);
+		GameObject garbage = Obj("garbage_collector", cartBase, 0, 0, -1200);
 		garbage.AddComponent<Rigidbody>().isKinematic = true;
 		Box(garbage, 0, 3000, 3000, 100, true);
 		garbage.AddComponent<GarbageCollector>();
