@@ -24,6 +24,7 @@ namespace UnityEngine
 	public class GuiRecord
 	{
 		public string Kind, Text, Style;
+		public int FontSize;
 		public Rect Rect;
 		public Color Color;
 
@@ -52,7 +53,7 @@ namespace UnityEngine
 
 		static GuiRecord Record(string p_sKind, Rect p_rRect, string p_sText, GUIStyle p_pStyle)
 		{
-			GuiRecord g = new GuiRecord { Kind = p_sKind, Rect = Place(p_rRect), Text = p_sText ?? "", Style = p_pStyle == null ? "" : p_pStyle.name, Color = color };
+			GuiRecord g = new GuiRecord { Kind = p_sKind, Rect = Place(p_rRect), Text = p_sText ?? "", Style = p_pStyle == null ? "" : p_pStyle.name, FontSize = p_pStyle == null ? 0 : p_pStyle.fontSize, Color = color };
 			Host.Gui.Add(g);
 			return g;
 		}
@@ -61,19 +62,11 @@ namespace UnityEngine
 
 		public static void DrawTexture(Rect p_rRect, Texture p_pTexture, ScaleMode p_eMode) { DrawTexture(p_rRect, p_pTexture); }
 
-		public static void Label(Rect p_rRect, string p_sText, GUIStyle p_pStyle)
-		{
-			int size = p_pStyle.fontSize;
-			Record("label", p_rRect, p_sText, p_pStyle);
-		}
+		public static void Label(Rect p_rRect, string p_sText, GUIStyle p_pStyle) { Record("label", p_rRect, p_sText, p_pStyle); }
 
 		public static bool Button(Rect p_rRect, string p_sText) { return Tapped(Record("button", p_rRect, p_sText, null)); }
 
-		public static bool Button(Rect p_rRect, string p_sText, GUIStyle p_pStyle)
-		{
-			int size = p_pStyle.fontSize;
-			return Tapped(Record("button", p_rRect, p_sText, p_pStyle));
-		}
+		public static bool Button(Rect p_rRect, string p_sText, GUIStyle p_pStyle) { return Tapped(Record("button", p_rRect, p_sText, p_pStyle)); }
 
 		public static bool Button(Rect p_rRect, Texture p_pImage, GUIStyle p_pStyle)
 		{

@@ -177,7 +177,7 @@ namespace UnityEngine
 					continue;
 				BindingFlags flags = BindingFlags.Instance | BindingFlags.DeclaredOnly | BindingFlags.Public | (t.Assembly == engine ? BindingFlags.NonPublic : 0);
 				foreach (FieldInfo f in t.GetFields(flags))
-					if (!f.IsNotSerialized)
+					if (!f.IsDefined(typeof(System.NonSerializedAttribute)))
 						f.SetValue(p_pTo, Remap(f.GetValue(p_pFrom), map));
 			}
 		}
@@ -348,7 +348,13 @@ namespace UnityEngine
 				if (r.Owner.m_bDestroyed)
 					r.Stack.Clear();
 				else
+				{
+					if (r.Wait is AsyncOperation a)
+						a.WaitFrame(p_fDelta);
+					else if (r.Wait is WWW w)
+						w.m_pDownload.WaitFrame(p_fDelta);
 					Resume(r);
+				}
 			}
 			s_lRoutines.RemoveAll(r => r.Stack.Count == 0);
 			foreach (Timed t in s_lInvokes.ToArray())

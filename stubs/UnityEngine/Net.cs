@@ -18,6 +18,9 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public virtual bool isDone { get { return true; } }
+
+		/// <summary>Lets up to one frame of real time pass for the work it waits on.</summary>
+		internal virtual void WaitFrame(float p_fSeconds) { }
 	}
 
 	public class AssetBundleManifest : Object
@@ -111,6 +114,7 @@ namespace UnityEngine
 		}
 
 		internal bool Done { get { return m_pTask.IsCompleted; } }
+		internal void WaitFrame(float p_fSeconds) { m_pTask.Wait((int)(p_fSeconds * 1000)); }
 		internal float Progress { get { return Done ? 1.0f : (m_lLength > 0 ? (float)m_lRead / m_lLength : 0.0f); } }
 	}
 
@@ -160,6 +164,7 @@ namespace UnityEngine.Networking
 		internal UnityWebRequest m_pRequest;
 
 		public override bool isDone { get { return m_pRequest.m_pDownload.Done; } }
+		internal override void WaitFrame(float p_fSeconds) { m_pRequest.m_pDownload.WaitFrame(p_fSeconds); }
 	}
 
 	public static class UnityWebRequestAssetBundle
