@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor, WP8Player }
 
-	public enum KeyCode { None, UpArrow, DownArrow, RightArrow, LeftArrow, Space, Escape }
+	public enum KeyCode { None, UpArrow, DownArrow, RightArrow, LeftArrow }
 
 	public struct Touch
 	{
