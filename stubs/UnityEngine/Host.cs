@@ -400,23 +400,31 @@ namespace UnityEngine
 						if (c is Collider k)
 							colliders.Add(k);
 					}
-			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
-			for (int i = 0; i < colliders.Count; i++)
+			// Each box and its body once a frame, then every pair with a body on at least one side.
+			int n = colliders.Count;
+			Rigidbody[] bodies = new Rigidbody[n];
+			Vector3[] mins = new Vector3[n], maxs = new Vector3[n];
+			for (int i = 0; i < n; i++)
 			{
-				Collider a = colliders[i];
-				Rigidbody ra = a.AttachedBody;
+				bodies[i] = colliders[i].AttachedBody;
+				mins[i] = colliders[i].Min;
+				maxs[i] = colliders[i].Max;
+			}
+			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
+			for (int i = 0; i < n; i++)
+			{
+				Rigidbody ra = bodies[i];
 				if (ra == null)
 					continue;
-				Vector3 amin = a.Min, amax = a.Max;
-				for (int j = 0; j < colliders.Count; j++)
+				Vector3 amin = mins[i], amax = maxs[i];
+				for (int j = 0; j < n; j++)
 				{
-					Collider b = colliders[j];
-					Rigidbody rb = b.AttachedBody;
-					if (i == j || rb == ra || (rb != null && j < i) || UnityEngine.Physics.Ignored(a.gameObject.layer, b.gameObject.layer))
+					Rigidbody rb = bodies[j];
+					if (i == j || rb == ra || (rb != null && j < i) || UnityEngine.Physics.Ignored(colliders[i].gameObject.layer, colliders[j].gameObject.layer))
 						continue;
-					Vector3 bmin = b.Min, bmax = b.Max;
+					Vector3 bmin = mins[j], bmax = maxs[j];
 					if (amin.x < bmax.x && bmin.x < amax.x && amin.y < bmax.y && bmin.y < amax.y && amin.z < bmax.z && bmin.z < amax.z)
-						now.Add((a, b));
+						now.Add((colliders[i], colliders[j]));
 				}
 			}
 			foreach ((Collider a, Collider b) in now)
