@@ -3,14 +3,7 @@ using Xunit;
 
 public class MenuTests
 {
-	static Session Menu(params (string, object)[] p_lPrefs)
-	{
-		System.Collections.Generic.List<(string, object)> prefs = new System.Collections.Generic.List<(string, object)>(Play.PastTutorial);
-		prefs.AddRange(p_lPrefs);
-		Session s = Play.Start("endless_level", prefs);
-		s.Frames(2);
-		return s;
-	}
+	static Session Menu(params (string, object)[] p_lPrefs) { return Play.Menu(RuntimePlatform.LinuxPlayer, p_lPrefs); }
 
 	[Fact]
 	public void MainMenuGivesItsCoinBonusesOpensEachScreenAndStartsARunFromTheLeftHalf()

@@ -103,8 +103,7 @@ public class OtherStartsTests
 	[Fact]
 	public void OnAPhoneSwipesJumpAndDuckAndTheDeviceTiltSteers()
 	{
-		Session s = Play.Start("endless_level", Play.PastTutorial, 1, RuntimePlatform.Android);
-		s.Frames(2);
+		Session s = Play.Menu(RuntimePlatform.Android);
 		s.Click(100, 480);
 		s.Seconds(3);
 		Play.Spawn(Play.Cart.m_pSawObstaclePrefab, 300, 0, -20);
@@ -130,8 +129,7 @@ public class OtherStartsTests
 		Assert.True(Play.Crashed);
 		Assert.Contains(Host.Animations, a => a == "male_character idle");
 
-		s = Play.Start("endless_level", new[] { Play.PastTutorial[0], Play.PastTutorial[1], Play.PastTutorial[2], Play.PastTutorial[3], Play.PastTutorial[4], ("shield_duration", (object)1000) }, 1, RuntimePlatform.IPhonePlayer);
-		s.Frames(2);
+		s = Play.Menu(RuntimePlatform.IPhonePlayer, ("shield_duration", 1000));
 		s.Click(100, 480);
 		s.Seconds(1);
 		Play.Cart.ActivateShieldPowerup();

@@ -28,13 +28,20 @@ static class Play
 		return new Session(p_sScene, PrefsFile, p_iSeed, p_ePlatform);
 	}
 
-	/// <summary>A run past the tutorial, started from the menu by a tap on the left half.</summary>
-	public static Session Run(params (string, object)[] p_lPrefs)
+	/// <summary>The menu after the tutorial, with these prefs besides.</summary>
+	public static Session Menu(RuntimePlatform p_ePlatform, params (string, object)[] p_lPrefs)
 	{
 		List<(string, object)> prefs = new List<(string, object)>(PastTutorial);
 		prefs.AddRange(p_lPrefs);
-		Session s = Start("endless_level", prefs);
+		Session s = Start("endless_level", prefs, 1, p_ePlatform);
 		s.Frames(2);
+		return s;
+	}
+
+	/// <summary>A run past the tutorial, started from the menu by a tap on the left half.</summary>
+	public static Session Run(params (string, object)[] p_lPrefs)
+	{
+		Session s = Menu(RuntimePlatform.LinuxPlayer, p_lPrefs);
 		s.Click(100, 480);
 		s.Seconds(3);
 		return s;
