@@ -650,7 +650,7 @@ public class CartControllor : MonoBehaviour
 				{
 					m_fSecondLifeTimer 			= 0.0f;
 					m_pSlerpToTarget 			= null; // stop the cart from moving
-					ChallengeManager.PlayerCrashed(m_iCurrentZombieWave);
+					ChallengeManager.PlayerCrashed(GetCurrentZombieWave());
 					m_UIObject.SetState(GameUI.MENU_STATES.RUN_COMPLETE_PAGE_01);
 				}
 			}
@@ -1640,6 +1640,10 @@ public class CartControllor : MonoBehaviour
 				// Without arrow keys the tilt decays by 2% per frame. The rate depends on frame
 				// rate: at 60 fps it roughly halves in 0.6 s.
 				m_fAcceRotation *= 0.98f;
+				if (Mathf.Abs(m_fAcceRotation) < 1.0f)
+				{
+					m_fAcceRotation = 0.0f;
+				}
 			}
 			
 			if (Input.GetKeyUp(KeyCode.RightArrow) || Input.GetKeyUp(KeyCode.LeftArrow)) 
@@ -2582,7 +2586,9 @@ public class CartControllor : MonoBehaviour
 	}
 
 	public void ActivateZaUziYeah() {
-		m_eCurrentCartState             = CartStates.SHOOTING;
+		if (m_eCurrentCartState != CartStates.JUMPING) {
+			m_eCurrentCartState         = CartStates.SHOOTING;
+		}
 		m_eCurrentPowerup 	            = POWERUP_TYPES.eUZI_AMMO;
 		m_fPowerupDuration              = SS_PowerupManager.Instance().GetPowerup((int)PowerupTypes.UZI).GetLevelStatReward();
 		m_fPowerupTimer	                = 0.0f;

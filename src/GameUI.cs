@@ -1035,6 +1035,7 @@ public class GameUI : MonoBehaviour
 					{
 						m_bShowClaimCoinsPopup = false;
 						IncreaseCoinCount(750);
+						SaveData();
 						PlayerAchievementSFX();
 					}
 					
@@ -1715,6 +1716,7 @@ public class GameUI : MonoBehaviour
 			}else
 			{
 				IncreaseCoinCount(5000);
+				SaveData();
 			}
 			pCart.PlayAchievementSFX();
 		}
@@ -1817,6 +1819,7 @@ public class GameUI : MonoBehaviour
 					{
 						PurchaseCartColor(i+1);
 						DecreaseCoinCount(500);
+						SaveData();
 					}
 				}
 			}
@@ -1911,6 +1914,7 @@ public class GameUI : MonoBehaviour
 					PlayerPrefs.SetInt("female_character_purchased",1);
 					pCart.ActivateCharacter(GameObject_Names.FEMALE_CHARACTER);
 					DecreaseCoinCount(m_iFemaleCharacterCost);
+					SaveData();
 					pCart.PlayAchievementSFX();
 					ChallengeManager.NewCharacterPurchased();
 					

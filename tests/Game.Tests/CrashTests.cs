@@ -136,7 +136,8 @@ public class CrashTests
 		Assert.Equal(score, (int)Social.Boards["YOUR_SCORE_LEADERBOARD_ID"]);
 		Assert.Equal(score, (int)Social.Boards["YOUR_NO_DEATH_LEADERBOARD_ID"]);
 		Assert.Equal(0, (int)Social.Boards["YOUR_COIN_LEADERBOARD_ID"]);
-		Assert.Equal(1, (int)Social.Boards["YOUR_ZOMBIE_WAVE_LEADERBOARD_ID"]);
+		Assert.False(Social.Boards.ContainsKey("YOUR_ZOMBIE_WAVE_LEADERBOARD_ID"));
+		Assert.Equal(0, PlayerPrefs.GetInt("zombie_high_wave", -1));
 
 		s.Tap("m_sHomeBtn");
 		s.Seconds(1);

@@ -13,6 +13,9 @@ public class MenuTests
 		Assert.Null(Play.Label("Touch Here To Play"));
 		s.Tap("m_sClaimCoinsOkBtn");
 		Assert.Equal(750, Play.UI.GetCoinCount());
+		s = Play.Restart();
+		Assert.Equal(750, Play.UI.GetCoinCount());
+		Assert.Null(Play.Button("m_sClaimCoinsOkBtn"));
 		s.Seconds(0.5f);
 		GuiRecord touch = Play.Label("Touch Here To Play");
 		s.Seconds(0.5f);

@@ -47,6 +47,15 @@ static class Play
 		return s;
 	}
 
+	/// <summary>Quits and opens the menu again on the same prefs file, as a player reopening the app.</summary>
+	public static Session Restart()
+	{
+		Host.Quit();
+		Session s = new Session("endless_level", PrefsFile);
+		s.Frames(2);
+		return s;
+	}
+
 	public static T Find<T>(string p_sName) where T : Component { return GameObject.Find(p_sName).GetComponent<T>(); }
 
 	public static GameUI UI { get { return Find<GameUI>("UI"); } }

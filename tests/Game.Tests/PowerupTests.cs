@@ -163,6 +163,18 @@ public class PowerupTests
 	}
 
 	[Fact]
+	public void UziTakenInMidJumpStillLandsAndFires()
+	{
+		Session s = Play.Run();
+		s.Key(KeyCode.UpArrow);
+		s.Frames(5);
+		Play.Cart.ActivateZaUziYeah();
+		s.Seconds(1.2f);
+		Assert.InRange(Play.CartBase.position.y, -10, 10);
+		Assert.True(Play.Field<bool>(Play.Cart.m_pMaleCharacter.GetComponent<PlayerController>(), "m_bFiring"));
+	}
+
+	[Fact]
 	public void FullMeterDoubleTapExplodesTheLivingZombiesOnly()
 	{
 		Session s = Wave(("powerup_4_count", 0));

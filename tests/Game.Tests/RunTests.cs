@@ -75,7 +75,8 @@ public class RunTests
 	[Fact]
 	public void LaneCoinsAreTakenAndSideCoinsOnlyWhileTiltedTowardThem()
 	{
-		Session s = Play.Run();
+		Session s = Play.Run(("shield_duration", 1000));
+		Play.Cart.ActivateShieldPowerup();
 		int coins = Play.UI.GetCoinCount();
 		Play.Spawn(Play.Cart.m_pCoin5MiddlePrefab, 200, 0, 10);
 		s.Seconds(1.5f);
@@ -84,6 +85,13 @@ public class RunTests
 		Assert.Contains(Host.Gui, g => g.Text == (coins + 5).ToString());
 		Assert.Empty(GameObject.FindGameObjectsWithTag("Coin"));
 
+		Play.Spawn(Play.Cart.m_pCoin5LeftPrefab, 200, -45, 30);
+		s.Seconds(1.5f);
+		Assert.Equal(coins + 5, Play.UI.GetCoinCount());
+
+		s.Key(KeyCode.LeftArrow);
+		s.Seconds(2);
+		Assert.Equal(0, Play.Field<float>(typeof(ChallengeManager), "m_fDurationTiltedThisGame"));
 		Play.Spawn(Play.Cart.m_pCoin5LeftPrefab, 200, -45, 30);
 		s.Seconds(1.5f);
 		Assert.Equal(coins + 5, Play.UI.GetCoinCount());

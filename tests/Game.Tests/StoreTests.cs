@@ -118,6 +118,8 @@ public class StoreTests
 				s.Tap("m_tMaleSelectionIcon");
 				Assert.Equal(GameObject_Names.MALE_CHARACTER, Play.Cart.GetActiveCharacter());
 			}
+			Play.Restart();
+			Assert.Equal(bought ? 0 : coins, Play.UI.GetCoinCount());
 		}
 	}
 
@@ -147,6 +149,8 @@ public class StoreTests
 		s.Click(swatches[0].Rect.x + 5, swatches[0].Rect.y + 5);
 		s.Frames(1);
 		Assert.Equal("m_lCartTextures[1]", cart.GetTexture("_MainTex").name);
+		Play.Restart();
+		Assert.Equal(400, Play.UI.GetCoinCount());
 	}
 
 	[Fact]
@@ -158,6 +162,8 @@ public class StoreTests
 			s.Tap("m_sGetCoinsBtn");
 			Assert.NotNull(Play.Label("Coin Boost"));
 			s.Tap("m_sPowerupBuyBtn");
+			Assert.Equal(coins, Play.UI.GetCoinCount());
+			Play.Restart();
 			Assert.Equal(coins, Play.UI.GetCoinCount());
 		}
 	}
