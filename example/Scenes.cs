@@ -161,7 +161,8 @@ public static class Scenes
 		GameObject saw = Trigger("Saw", root, 0, 15, 0, 80, 30, 80);
 		saw.AddComponent<AudioSource>();
 		saw.AddComponent<Saw>();
-		Trigger("SawTutorialTrigger", root, 0, 45, -200, 120, 90, 600);
+		// The lesson's trigger spans a jump's height and ends just past the saw.
+		Trigger("SawTutorialTrigger", root, 0, 75, -70, 120, 150, 260);
 		return root;
 	}
 
@@ -278,7 +279,8 @@ public static class Scenes
 		Rigidbody body = cart.AddComponent<Rigidbody>();
 		body.constraints = RigidbodyConstraints.FreezeAll;
 		cart.AddComponent<AudioSource>();
-		Box(cart, 20, 100, 40, 80, false);
+		// Short along z, so that a coin the magnet draws in is taken before the boxes meet.
+		Box(cart, 20, 100, 40, 20, false);
 		GameObject mesh = Mesh("cart_skinned_mesh", cart);
 		mesh.AddComponent<Animation>();
 		Obj("left_pivot", cart, -20, 0, 0, "left_pivot");

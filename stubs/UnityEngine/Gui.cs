@@ -20,7 +20,8 @@ namespace UnityEngine
 		public GUIStyleState normal { get; } = new GUIStyleState();
 	}
 
-	/// <summary>One GUI call of the frame: kind, rect on the screen, text or texture or style name.</summary>
+	/// <summary>One GUI call of the frame: kind, rect on the screen, text or texture or style name, and its colour
+	/// when not white.</summary>
 	public class GuiRecord
 	{
 		public string Kind, Text, Style;
@@ -30,7 +31,8 @@ namespace UnityEngine
 
 		public override string ToString()
 		{
-			return Kind + " " + Rect + " " + (Kind == "texture" ? Text : "\"" + Text + "\" " + Style);
+			string color = Color == Color.white ? "" : string.Format(System.Globalization.CultureInfo.InvariantCulture, " RGBA({0:F2}, {1:F2}, {2:F2}, {3:F2})", Color.r, Color.g, Color.b, Color.a);
+			return Kind + " " + Rect + " " + (Kind == "texture" ? Text : "\"" + Text + "\" " + Style) + color;
 		}
 	}
 

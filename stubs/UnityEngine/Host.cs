@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: the host side. It keeps the scene, registers scenes, prefabs and resources, runs
-// frames (Start, Update, coroutines, invokes, physics, OnGUI, destroys, scene loads) and records what a frame showed.
+// frames (Start, Update, coroutines, invokes, destroys, physics, OnGUI, destroys, scene loads) and records what a
+// frame showed.
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
@@ -364,6 +365,7 @@ namespace UnityEngine
 					if (!t.Target.m_bDestroyed)
 						Call((MonoBehaviour)t.Target, t.Method);
 				}
+			DestroyDue();
 			Physics(p_fDelta);
 			Gui.Clear();
 			GUI.Reset();
@@ -372,12 +374,7 @@ namespace UnityEngine
 				if (b.m_bStarted && live(b))
 					Call(b, "OnGUI");
 			Tap = null;
-			foreach (Timed t in s_lDestroys.ToArray())
-				if (t.Due <= Time.time + 1e-4f)
-				{
-					s_lDestroys.Remove(t);
-					DestroyNow(t.Target);
-				}
+			DestroyDue();
 			Input.s_bMouseBefore = Input.s_bMouse;
 			Input.s_lKeysBefore = new HashSet<KeyCode>(Input.s_lKeys);
 			if (s_sPendingScene != null)
@@ -386,6 +383,18 @@ namespace UnityEngine
 				s_sPendingScene = null;
 				LoadSceneNow(name);
 			}
+		}
+
+		/// <summary>Destroys what is due: after the Updates, so that an object destroyed this frame meets no
+		/// trigger, and after OnGUI.</summary>
+		static void DestroyDue()
+		{
+			foreach (Timed t in s_lDestroys.ToArray())
+				if (t.Due <= Time.time + 1e-4f)
+				{
+					s_lDestroys.Remove(t);
+					DestroyNow(t.Target);
+				}
 		}
 
 		static void Physics(float dt)

@@ -113,6 +113,7 @@ public class MenuTests
 	{
 		Session s = Menu(("longest_distance", 321.5f), ("most_coins_single_run", 45), ("longest_time_single_run", 61.0f), ("meters_travelled", 900.0f), ("stats_coins_collected", 130), ("time_spent", 200.0f), ("num_runs", 4), ("challenges_complete", 2));
 		s.Tap("m_sStatsBtn");
+		Assert.Null(Play.Button("m_sStatsGameCenterBtn"));
 		s.Tap("m_sStatsSingleBtn");
 		s.Frames(1);
 		Assert.NotNull(Play.Label("Longest Distance : 321"));
@@ -129,6 +130,11 @@ public class MenuTests
 		s.Tap("m_sSettingsBackBtn");
 		s.Tap("m_sSettingsBackBtn");
 		Assert.Equal(GameUI.MENU_STATES.TAB, Play.UI.GetState());
+
+		s = Play.Menu(RuntimePlatform.Android);
+		s.Tap("m_sStatsBtn");
+		s.Tap("m_sStatsGameCenterBtn");
+		Assert.Equal(GameUI.MENU_STATES.STATS, Play.UI.GetState());
 	}
 
 	[Fact]

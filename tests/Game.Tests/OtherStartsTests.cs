@@ -117,15 +117,15 @@ public class OtherStartsTests
 		s.Seconds(1);
 		Assert.False(Play.Crashed);
 
-		Play.Spawn(Play.Cart.m_pStraightRightRailPrefab, 1200, 230, 164);
+		Play.Spawn(Play.Cart.m_pStraightRightRailPrefab, 900, 230, 164);
 		s.Tilt(0.5f);
-		s.Seconds(3.5f);
+		s.Seconds(2.5f);
 		Assert.False(Play.Crashed);
 		Assert.Equal(1, Play.Field<int>(typeof(ChallengeManager), "m_iNumBrokenTracksPassedThisGame"));
 		Assert.Contains("male_character reach_right", Host.Animations);
-		Play.Spawn(Play.Cart.m_pStraightRightRailPrefab, 1200, 230, 164);
+		Play.Spawn(Play.Cart.m_pStraightRightRailPrefab, 900, 230, 164);
 		s.Tilt(0);
-		s.Seconds(3.5f);
+		s.Seconds(1.5f);
 		Assert.True(Play.Crashed);
 		Assert.Contains(Host.Animations, a => a == "male_character idle");
 

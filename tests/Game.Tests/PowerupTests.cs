@@ -58,9 +58,9 @@ public class PowerupTests
 	}
 
 	[Fact]
-	public void ShieldKeepsTheCartSafeAndMagnetDrawsInTheSideCoins()
+	public void ShieldKeepsTheCartSafeAndMagnetTakesEachCoinOnce()
 	{
-		Session s = Play.Run(("NumShieldPowerups", 1), ("NumCoinMagnets", 1), ("shield_duration", 2));
+		Session s = Play.Run(("NumShieldPowerups", 1), ("shield_duration", 2));
 		s.Click(64, ShieldSlot);
 		Play.Spawn(Play.Cart.m_pSawObstaclePrefab, 300, 0, -20);
 		s.Seconds(1);
@@ -68,10 +68,11 @@ public class PowerupTests
 		s.Seconds(1.2f);
 		Assert.False(Play.Cart.IsCartInvinsible());
 
+		s = Play.Run(("NumCoinMagnets", 1));
 		int coins = Play.UI.GetCoinCount();
 		s.Click(64, MagnetSlot);
-		Play.Spawn(Play.Cart.m_pCoin5LeftPrefab, 400, -120, 30);
-		Play.Spawn(Play.Cart.m_pCoin5RightPrefab, 400, 120, 30);
+		Play.Spawn(Play.Cart.m_pCoin5MiddlePrefab, 300, 0, 10);
+		Play.Spawn(Play.Cart.m_pCoin5LeftPrefab, 800, -45, 30);
 		s.Seconds(2);
 		Assert.Equal(coins + 10, Play.UI.GetCoinCount());
 	}

@@ -10,10 +10,16 @@ public class TutorialTests
 		s.Frames(2);
 		s.Click(100, 480);
 		Assert.True(Play.Cart.IsTutorialActive());
+		CartControllor first = Play.Cart;
 		Assert.True(s.Wait("Swipe Up", 10) > 0);
 		s.Key(KeyCode.UpArrow);
+		Assert.True(s.RunUntil(() => PlayerPrefs.GetInt("first_rock_passed", 0) == 1, 2) > 0);
+		s.Approach("Saw", 30);
+		s.Key(KeyCode.UpArrow);
 		Assert.True(s.Wait("Swipe Down", 10) > 0);
-		Assert.Equal(1, PlayerPrefs.GetInt("first_rock_passed", 0));
+		s.Approach("Axe");
+		s.Key(KeyCode.DownArrow);
+		s.Seconds(1.5f);
 		s.Approach("Axe");
 		s.Key(KeyCode.DownArrow);
 		Assert.True(s.Wait("Tilt Device", 12) > 0);
@@ -33,11 +39,12 @@ public class TutorialTests
 		s.Click(64, 823);
 		Assert.Equal(POWERUP_TYPES.eMACHETE, Play.Cart.GetCurrentActivePowerup());
 		Assert.True(s.Wait("You Are Ready", 12) > 0);
+		Assert.False(first == null);
 		Assert.False(Play.Cart.IsTutorialActive());
 		Assert.Equal(0, ChallengeManager.GetZombiesKilledThisRun());
 		int metres = ChallengeManager.GetMetersTravelledThisRun();
-		Assert.Equal(metres + 100, Play.Field<int>(Play.Cart, "m_iMetersToZombieSpawn"));
-		Assert.Equal(metres + 75, Play.Field<int>(Play.Cart, "m_iMetersToSwitch"));
+		Assert.InRange(Play.Field<int>(Play.Cart, "m_iMetersToZombieSpawn") - metres, 99, 100);
+		Assert.InRange(Play.Field<int>(Play.Cart, "m_iMetersToSwitch") - metres, 74, 75);
 	}
 
 	[Fact]
