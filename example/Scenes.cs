@@ -267,8 +267,7 @@ public static class Scenes
 		// The music source and the menus.
 		GameObject ui = new GameObject("UI");
 		ui.AddComponent<AudioSource>();
-		GameUI gameUI = Fill(ui.AddComponent<GameUI>(), 10);
-		gameUI.m_iNumSecondLifes = 0;
+		Fill(ui.AddComponent<GameUI>(), 10);
 		new GameObject("AppleIAPManager").AddComponent<AppleIAPManager>();
 
 		// The first piece and the cart rig, which starts at (-1, 0, 0) on the lane.

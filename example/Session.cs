@@ -50,7 +50,7 @@ public class Session
 
 	public float Wait(string p_sText, float p_fMax = 60) { return RunUntil(() => Shows(p_sText), p_fMax); }
 
-	public bool Shows(string p_sText) { return Host.Gui.Exists(g => g.Kind != "texture" && g.Text.Contains(p_sText)); }
+	bool Shows(string p_sText) { return Host.Gui.Exists(g => g.Kind != "texture" && g.Text.Contains(p_sText)); }
 
 	/// <summary>A tap at a screen point, origin top left: pressed for a frame, then released; the GUI button
 	/// under it fires.</summary>
@@ -86,11 +86,11 @@ public class Session
 	public void Release(KeyCode k) { m_lHeld.Remove(k); }
 	public void Tilt(float x) { m_fTilt = x; }
 
-	public Collider CartBox { get { GameObject c = GameObject.Find("cart_controller"); return c == null ? null : c.GetComponent<Collider>(); } }
+	Collider CartBox { get { GameObject c = GameObject.Find("cart_controller"); return c == null ? null : c.GetComponent<Collider>(); } }
 
 	/// <summary>The colliders ahead of the cart's box within p_fRange along z, nearest first: each with its
 	/// distance ahead and its sideways offset from the cart.</summary>
-	public List<(Collider, float, float)> Ahead(float p_fRange)
+	List<(Collider, float, float)> Ahead(float p_fRange)
 	{
 		List<(Collider, float, float)> ahead = new List<(Collider, float, float)>();
 		Collider cart = CartBox;

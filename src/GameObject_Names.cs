@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Names of the character objects, as the cart compares and saves them.
 /// </summary>

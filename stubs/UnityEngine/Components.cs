@@ -85,7 +85,7 @@ namespace UnityEngine
 			if (!enabled)
 				return;
 			m_bPlaying = true;
-			Host.Sound(clip, name);
+			Host.Sound(clip);
 		}
 
 		public void Stop() { m_bPlaying = false; }
@@ -97,22 +97,19 @@ namespace UnityEngine
 			if (!enabled)
 				return;
 			m_iOneShotFrame = Host.Frame;
-			Host.Sound(p_pClip, name);
+			Host.Sound(p_pClip);
 		}
 	}
 
 	public class Animation : Behaviour
 	{
-		public string m_sPlaying;
-
 		public bool Play(string p_sClip)
 		{
-			m_sPlaying = p_sClip;
 			Host.Animations.Add(name + " " + p_sClip);
 			return true;
 		}
 
-		public void Stop() { m_sPlaying = null; }
+		public void Stop() { }
 	}
 
 	public class ParticleSystem : Component
@@ -126,26 +123,22 @@ namespace UnityEngine
 	[System.Flags]
 	public enum RigidbodyConstraints
 	{
-		None = 0,
 		FreezePositionX = 2,
 		FreezePositionY = 4,
 		FreezePositionZ = 8,
-		FreezeRotation = 112,
-		FreezePosition = 14,
 		FreezeAll = 126
 	}
 
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public float mass = 1.0f;
 
 		public bool isKinematic { get; set; }
 		public RigidbodyConstraints constraints { get; set; }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
-		/// <summary>A force over one step: velocity changes by force / mass times the step.</summary>
-		public void AddForce(Vector3 p_vForce) { velocity = velocity + p_vForce * (Time.deltaTime / mass); }
+		/// <summary>A force over one step: velocity changes by force times the step, the mass being 1.</summary>
+		public void AddForce(Vector3 p_vForce) { velocity = velocity + p_vForce * Time.deltaTime; }
 
 		public void AddExplosionForce(float p_fForce, Vector3 p_vPosition, float p_fRadius)
 		{

@@ -511,7 +511,7 @@ namespace UnityEngine
 			Input.acceleration = new Vector3(p_fTiltX, 0, 0);
 		}
 
-		internal static void Sound(AudioClip p_pClip, string p_sSource) { Sounds.Add(p_pClip == null ? "(none)" : p_pClip.name); }
+		internal static void Sound(AudioClip p_pClip) { Sounds.Add(p_pClip == null ? "(none)" : p_pClip.name); }
 
 		/// <summary>Empties the engine: every object, asset and resource, the time, input and records.</summary>
 		public static void Reset()

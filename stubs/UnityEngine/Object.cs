@@ -106,7 +106,7 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return m_pGameObject; } }
 		public Transform transform { get { return m_pGameObject.transform; } }
-		public string tag { get { return m_pGameObject.tag; } set { m_pGameObject.tag = value; } }
+		public string tag { get { return m_pGameObject.tag; } }
 		public override string name { get { return m_pGameObject.name; } set { m_pGameObject.name = value; } }
 
 		public T GetComponent<T>() { return m_pGameObject.GetComponent<T>(); }
@@ -137,9 +137,7 @@ namespace UnityEngine
 
 		public Vector3 localPosition { get { return m_vLocalPosition; } set { m_vLocalPosition = value; } }
 		public Quaternion localRotation { get { return m_qLocalRotation; } set { m_qLocalRotation = value.normalized; } }
-		public Vector3 localScale { get { return m_vLocalScale; } set { m_vLocalScale = value; } }
 		public Vector3 lossyScale { get { return m_pParent == null ? m_vLocalScale : Vector3.Scale(m_pParent.lossyScale, m_vLocalScale); } }
-		public int childCount { get { return m_lChildren.Count; } }
 		public Transform GetChild(int p_iIndex) { return m_lChildren[p_iIndex]; }
 
 		public Vector3 position

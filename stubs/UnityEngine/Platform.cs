@@ -5,9 +5,9 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor, WP8Player }
+	public enum RuntimePlatform { OSXEditor, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, WP8Player }
 
-	public enum KeyCode { None, UpArrow, DownArrow, RightArrow, LeftArrow }
+	public enum KeyCode { UpArrow, DownArrow, RightArrow, LeftArrow }
 
 	public struct Touch
 	{
@@ -42,8 +42,8 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width { get; set; } = 640;
-		public static int height { get; set; } = 960;
+		public static int width { get; } = 640;
+		public static int height { get; } = 960;
 	}
 
 	public static class Application

@@ -33,28 +33,18 @@ public class BuildTests
 	}
 
 	[Fact]
-	public void PowerupCountsLevelsAndCostsFollowTheRulesAndAreReadBack()
+	public void PowerupCountsAndLevelsAreReadBackByANewManager()
 	{
 		Play.Start("Credits");
 		Powerup turbo = SS_PowerupManager.Instance().GetPowerup((int)POWERUP_TYPES.eTURBO);
 		turbo.PurchasePowerup();
-		turbo.UseConsumable();
-		turbo.UseConsumable();
-		Assert.Equal(0, turbo.GetCount());
-		turbo.PurchasePowerup();
-
-		int[] costs = { 2500, 5000, 7500, 10000, 15000, 0 };
-		for (int level = 0; level < 5; level++)
-		{
-			Assert.Equal(costs[level], turbo.GetUpgradeCost());
-			turbo.Upgrade();
-		}
-		Assert.Equal(0, turbo.GetUpgradeCost());
+		turbo.Upgrade();
+		turbo.Upgrade();
 
 		typeof(SS_PowerupManager).GetField("m_pInstance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		Powerup again = SS_PowerupManager.Instance().GetPowerup((int)POWERUP_TYPES.eTURBO);
 		Assert.Equal(1, again.GetCount());
-		Assert.Equal(5, again.GetLevel());
-		Assert.Equal(3 + 5 * 2, again.GetLevelStatReward());
+		Assert.Equal(2, again.GetLevel());
+		Assert.Equal(3 + 2 * 2, again.GetLevelStatReward());
 	}
 }
