@@ -120,9 +120,8 @@ public class ChallengeManager
 	/// </summary>
 	static public void RenderChallengeGUI( bool p_bRenderLevel = true )
 	{
-		// GameObject.Find returns null when there is no "UI" object, and GetComponent is then
-		// called on null before this check is reached.
-		GameUI pGameUI = GameObject.Find( "UI" ).GetComponent<GameUI>() ;
+		GameObject pUIObject = GameObject.Find( "UI" ) ;
+		GameUI pGameUI = pUIObject != null ? pUIObject.GetComponent<GameUI>() : null ;
 		if( pGameUI == null )
 		{
 			Debug.Log( "No UI Object Found" ) ;
@@ -285,9 +284,8 @@ public class ChallengeManager
 		m_iNumChallengesComplete++ ;
 		m_iNumChallengesTillNextLevel -- ;
 
-		// GameObject.Find returns null when "cart_controller" is missing, so GetComponent is
-		// called on null before this check.
-		CartControllor pCartControllor = GameObject.Find("cart_controller").GetComponent<CartControllor>() ;
+		GameObject pCartObject = GameObject.Find("cart_controller") ;
+		CartControllor pCartControllor = pCartObject != null ? pCartObject.GetComponent<CartControllor>() : null ;
 		if( pCartControllor != null )
 			pCartControllor.PlayAchievementSFX() ;
 
@@ -340,7 +338,8 @@ public class ChallengeManager
 	static private void LeveledUp()
 	{
 		// Reward the player with coins
-		GameUI pUI = GameObject.Find("UI").GetComponent<GameUI>() ;
+		GameObject pUIObject = GameObject.Find("UI") ;
+		GameUI pUI = pUIObject != null ? pUIObject.GetComponent<GameUI>() : null ;
 		if( pUI != null )
 		{
 		
@@ -348,7 +347,8 @@ public class ChallengeManager
 			pUI.DisplayAlertMessage( "Leveled Up!" ) ;
 		}
 
-		CartControllor pCartControllor = GameObject.Find("cart_controller").GetComponent<CartControllor>() ;
+		GameObject pCartObject = GameObject.Find("cart_controller") ;
+		CartControllor pCartControllor = pCartObject != null ? pCartObject.GetComponent<CartControllor>() : null ;
 		if( pCartControllor != null )
 			pCartControllor.PlayLevelUpSFX() ;
 	}

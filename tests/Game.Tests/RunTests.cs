@@ -139,7 +139,7 @@ public class RunTests
 	}
 
 	[Fact]
-	public void ChallengesCompletedInARunShowTheBannerAndALevelUpGivesCoins()
+	public void ChallengesCompletedInARunShowTheBannerAndALevelUpGivesCoinsAndNeedNoCartOrUI()
 	{
 		Session s = Play.Run(("challenges_complete", 2), ("shield_duration", 1000));
 		Play.Cart.ActivateShieldPowerup();
@@ -155,6 +155,11 @@ public class RunTests
 		Assert.True(s.Wait("Jump 25 Times", 1) > 0 || s.Wait("Leveled Up!", 2) > 0);
 		Assert.Equal(1, ChallengeManager.m_iCurrentPlayerLevel);
 		Assert.Equal(coins + 750, Play.UI.GetCoinCount());
+
+		Play.Start("Credits");
+		ChallengeManager.RenderChallengeGUI();
+		ChallengeManager.UseSecondLife();
+		Assert.True(ChallengeManager.m_lTier1Challenges[9].IsChallengeComplete());
 	}
 
 	[Fact]
