@@ -44,6 +44,10 @@ public class AssetBundelLoader : MonoBehaviour
         if (m_pWebRequest.isNetworkError || m_pWebRequest.isHttpError)
         {
             Debug.Log(m_pWebRequest.error);
+
+            // Try again after a while, so the player is not left on the loading screen
+            yield return new WaitForSeconds(5.0f);
+            StartCoroutine(GetAssetBundle());
         }
         else
         {

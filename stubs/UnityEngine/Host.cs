@@ -293,7 +293,7 @@ namespace UnityEngine
 		{
 			while (r.Stack.Count > 0)
 			{
-				if (r.Wait is AsyncOperation a && !a.isDone || r.Wait is WWW w && !w.isDone)
+				if (r.Wait is AsyncOperation a && !a.isDone || r.Wait is WWW w && !w.isDone || r.Wait is WaitForSeconds s && Time.time < s.m_fDue - 1e-4f)
 					return;
 				r.Wait = null;
 				IEnumerator top = r.Stack.Peek();

@@ -15,6 +15,14 @@ namespace UnityEngine
 	{
 	}
 
+	/// <summary>A coroutine that yields it resumes once this many seconds of game time have passed.</summary>
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal float m_fDue;
+
+		public WaitForSeconds(float p_fSeconds) { m_fDue = Time.time + p_fSeconds; }
+	}
+
 	public class AsyncOperation : YieldInstruction
 	{
 		public virtual bool isDone { get { return true; } }
