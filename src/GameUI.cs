@@ -144,6 +144,7 @@ public class GameUI : MonoBehaviour
 	enum STATS_ANIM{eDISTANCE, eCOINS, eKILLS, eTOTAL_SCORE, eREWARD, PAUSE,eFINISHED, eMORE_COINS};
 	float	m_fRewardAlpha = 0;
 	Texture	m_tPowerupRewardTexture;
+	int		m_iPowerupRewardCount = 1;
 	private float m_fPauseTimer = 0;
 	private STATS_ANIM m_eCurrentStatsState;
 	private STATS_ANIM m_eNextState;
@@ -209,7 +210,7 @@ public class GameUI : MonoBehaviour
 	public	GUIStyle m_sCountdownStyle;
 	
 	//Challenge Notification
-	Vector2	m_vChallengeWindowSize	= new Vector2(Screen.width*0.6f,Screen.height*0.1f);
+	Vector2	m_vChallengeWindowSize;
 	Vector2 m_vChallengeWindowPosOut	= new Vector2(0,0);
 	Vector2 m_vChallengeWindowPosCurrent;
 	
@@ -414,7 +415,9 @@ public class GameUI : MonoBehaviour
 
 		m_fPowerupListVelocity = 0;
 		
+		m_vChallengeWindowSize	= new Vector2(Screen.width*0.6f,Screen.height*0.1f);
 		m_vChallengeWindowPosCurrent = new Vector2(m_vChallengeWindowPosOut.x,-m_vChallengeWindowSize.y);
+		m_RunCompleteWindowPos = new Vector2(0,Screen.height);
 		
 		for(int i=0;i<m_arrCartColorsPurchased.Length;i++)
 		{
@@ -531,6 +534,7 @@ public class GameUI : MonoBehaviour
 						m_eNextState = STATS_ANIM.eFINISHED;
 						m_eCurrentStatsState = STATS_ANIM.PAUSE;
 						m_fRewardAlpha = 0;
+						m_iPowerupRewardCount = 1;
 						
 						if(ChallengeManager.IsNewHighScore())
 						{
@@ -559,6 +563,7 @@ public class GameUI : MonoBehaviour
 							}else
 							{
 								int iAmount = (int)(1 + 1*(fDistance/500));
+								m_iPowerupRewardCount = iAmount;
 								
 								SS_PowerupManager.Instance().GetPowerup(m_iPowerupRewardIndex).IncreaseCount(iAmount);	
 							}
@@ -1562,7 +1567,7 @@ public class GameUI : MonoBehaviour
 		}
 	}
 
-	Vector2 m_RunCompleteWindowPos = new Vector2(0,Screen.height);
+	Vector2 m_RunCompleteWindowPos;
 	void RenderRunCompleteGUI(int p_iPage)
 	{
 		if(m_bShowAppRatingPopup)
@@ -1632,7 +1637,7 @@ public class GameUI : MonoBehaviour
 					GUI.color = new Color(1,1,1,m_fRewardAlpha);
 					GUI.DrawTexture(new Rect(m_RunCompleteWindowPos.x+vBoxSize.x*0.42f,m_RunCompleteWindowPos.y+vBoxSize.y*0.35f,vBoxSize.x*0.2f,vBoxSize.x*0.2f),m_tPowerupRewardTexture);
 					m_sRunCompleteFont.normal.textColor = Color.black;
-					GUI.Label(new Rect(m_RunCompleteWindowPos.x+vBoxSize.x*0.47f,m_RunCompleteWindowPos.y+vBoxSize.y*0.4f,vBoxSize.x*0.2f,vBoxSize.x*0.2f),"x1", m_sRunCompleteFont);
+					GUI.Label(new Rect(m_RunCompleteWindowPos.x+vBoxSize.x*0.47f,m_RunCompleteWindowPos.y+vBoxSize.y*0.4f,vBoxSize.x*0.2f,vBoxSize.x*0.2f),"x"+m_iPowerupRewardCount, m_sRunCompleteFont);
 					m_sRunCompleteFont.normal.textColor = Color.white;
 				}
 				GUI.color = Color.white;
